@@ -92,7 +92,7 @@ namespace PelveRo
             // Hack to get the display to be updated with new values...
             double tmp = RecipeNumberScroll.Value;
             // Changing Value and restoring it fires ValueChanged twice, and each call rebinds the
-            // grid. With value 3 and Maximum 10 it goes to 4 then back to 3. With value 9 the
+            // grid. With value 3 and Maximum 6 it goes to 4 then back to 3. With value 5 the
             // modulo gives 0, which the scroll bar raises to its Minimum of 1. This runs even when
             // the load failed.
             RecipeNumberScroll.Value = (tmp + 1) % RecipeNumberScroll.Maximum;
