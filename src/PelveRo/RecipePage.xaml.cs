@@ -138,12 +138,14 @@ namespace PelveRo
             {
                 try
                 {
-                    System.IO.StreamWriter flashFile = new System.IO.StreamWriter(saveFileDialog.FileName);
-                    // The same premix flag that chose the file name is passed on to the writer.
-                    app.CurrentMachine.WriteRecipesToStream(flashFile, PremixCheckbox.IsChecked ?? false);
-                    // Closing flushes the writer's buffer to the file, and the success message is
-                    // shown only after that has worked.
-                    flashFile.Close();
+                    using (System.IO.StreamWriter flashFile = new System.IO.StreamWriter(saveFileDialog.FileName))
+                    {
+                        // The same premix flag that chose the file name is passed on to the writer.
+                        app.CurrentMachine.WriteRecipesToStream(flashFile, PremixCheckbox.IsChecked ?? false);
+                        // Closing flushes the writer's buffer to the file, and the success message is
+                        // shown only after that has worked.
+                        flashFile.Close();
+                    }
                     MessageBox.Show("Export to FLASH File Completed!");
                 }
                 catch (Exception ex)
@@ -173,11 +175,13 @@ namespace PelveRo
             {
                 try
                 {
-                    System.IO.StreamReader flashFile = new System.IO.StreamReader(openFileDialog.FileName);
-                    // Reads the recipes into the current machine, passing the premix flag as
-                    // export does.
-                    app.CurrentMachine.ReadRecipesFromStream(flashFile, PremixCheckbox.IsChecked ?? false);
-                    flashFile.Close();
+                    using (System.IO.StreamReader flashFile = new System.IO.StreamReader(openFileDialog.FileName))
+                    {
+                        // Reads the recipes into the current machine, passing the premix flag as
+                        // export does.
+                        app.CurrentMachine.ReadRecipesFromStream(flashFile, PremixCheckbox.IsChecked ?? false);
+                        flashFile.Close();
+                    }
                     MessageBox.Show("Import from FLASH File Completed!");
                 }
                 catch (Exception ex)
