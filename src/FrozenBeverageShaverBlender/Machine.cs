@@ -503,7 +503,7 @@ namespace FrozenBeverageShaverBlender
                 {
                     continue;
                 }
-                if (!String.Equals(command[0], "SET", StringComparison.OrdinalIgnoreCase))
+                if (command.Length < 2 || !String.Equals(command[0], "SET", StringComparison.OrdinalIgnoreCase))
                 {
                     throw new ApplicationException("Invalid command '" + command[0] + "'\n\n" + line);
                 }
