@@ -48,9 +48,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.ShaveCal < 6.0M )
+                if( machine.ShaveCal < CalibrationFactors.SHAVE_MAX )
                 {
-                    machine.ShaveCal += 0.05M;
+                    machine.ShaveCal += CalibrationFactors.SHAVE_STEP;
                 }
             }
             catch( Exception x )
@@ -65,9 +65,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.ShaveCal > 0.45M )
+                if( machine.ShaveCal > CalibrationFactors.SHAVE_MIN )
                 {
-                    machine.ShaveCal -= 0.05M;
+                    machine.ShaveCal -= CalibrationFactors.SHAVE_STEP;
                 }
             }
             catch( Exception x )
@@ -96,9 +96,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.BlendCal < 1.2M )
+                if( machine.BlendCal < CalibrationFactors.BLEND_MAX )
                 {
-                    machine.BlendCal += 0.05M;
+                    machine.BlendCal += CalibrationFactors.BLEND_STEP;
                 }
             }
             catch( Exception x )
@@ -113,9 +113,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.BlendCal > 0.8M )
+                if( machine.BlendCal > CalibrationFactors.BLEND_MIN )
                 {
-                    machine.BlendCal -= 0.05M;
+                    machine.BlendCal -= CalibrationFactors.BLEND_STEP;
                 }
             }
             catch( Exception x )
@@ -144,9 +144,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.WaterCal < 2.0M )
+                if( machine.WaterCal < CalibrationFactors.WATER_MAX )
                 {
-                    machine.WaterCal += 0.05M;
+                    machine.WaterCal += CalibrationFactors.WATER_STEP;
                 }
             }
             catch( Exception x )
@@ -161,9 +161,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.WaterCal > 0.2M )
+                if( machine.WaterCal > CalibrationFactors.WATER_MIN )
                 {
-                    machine.WaterCal -= 0.05M;
+                    machine.WaterCal -= CalibrationFactors.WATER_STEP;
                 }
             }
             catch( Exception x )
@@ -192,9 +192,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.CaneCal < 6.0M )
+                if( machine.CaneCal < CalibrationFactors.CANE_MAX )
                 {
-                    machine.CaneCal += 0.05M;
+                    machine.CaneCal += CalibrationFactors.CANE_STEP;
                 }
             }
             catch( Exception x )
@@ -209,9 +209,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.CaneCal > 0.8M )
+                if( machine.CaneCal > CalibrationFactors.CANE_MIN )
                 {
-                    machine.CaneCal -= 0.05M;
+                    machine.CaneCal -= CalibrationFactors.CANE_STEP;
                 }
             }
             catch( Exception x )
@@ -240,10 +240,10 @@ namespace PelveRo
 
             try
             {
-                machine.ShaveCal = 1.00M;
-                machine.BlendCal = 1.00M;
-                machine.WaterCal = 1.00M;
-                machine.CaneCal = 1.00M;
+                machine.ShaveCal = CalibrationFactors.SHAVE_DEFAULT;
+                machine.BlendCal = CalibrationFactors.BLEND_DEFAULT;
+                machine.WaterCal = CalibrationFactors.WATER_DEFAULT;
+                machine.CaneCal = CalibrationFactors.CANE_DEFAULT;
             }
             catch( Exception x )
             {

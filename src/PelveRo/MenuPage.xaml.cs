@@ -126,9 +126,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.Customer < 2 )
+                if( machine.Customer < CustomerNumberClass.MAX )
                 {
-                    machine.Customer += 1;
+                    machine.Customer += CustomerNumberClass.STEP;
                 }
             }
             catch( Exception x )
@@ -143,9 +143,9 @@ namespace PelveRo
 
             try
             {
-                if( machine.Customer > 1 )
+                if( machine.Customer > CustomerNumberClass.MIN )
                 {
-                    machine.Customer -= 1;
+                    machine.Customer -= CustomerNumberClass.STEP;
                 }
             }
             catch( Exception x )
