@@ -193,8 +193,6 @@ namespace FrozenBeverageShaverBlender
         /// <param name="portName">Name of COM port to use.</param>
         public void OpenPort(string portName)
         {
-            App curApp = (App)Application.Current;
-
             Port.PortName = portName;
             try
             {

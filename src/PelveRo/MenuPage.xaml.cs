@@ -25,8 +25,6 @@ namespace PelveRo
 
         private void Page_Loaded( object sender, RoutedEventArgs e )
         {
-            App app = (App)Application.Current;
-
             RefreshPortList_Click( null, null );
         }
 

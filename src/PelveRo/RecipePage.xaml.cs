@@ -45,7 +45,7 @@ namespace PelveRo
                 _validationError = false;
                 // Setting Value back raises this handler again with the flag already cleared, so
                 // the grid is rebound to the recipe it was already showing.
-                RecipeNumberScroll.Value = (double) e.OldValue;
+                RecipeNumberScroll.Value = e.OldValue;
             }
             else
             {
